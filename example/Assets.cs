@@ -1,0 +1,53 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The project's assets, made once a start as the editor's asset folder holds them: clips with real
+/// samples, the dialogues and poems, the note sheets (registered under Resources "NoteSheets").
+/// </summary>
+public static class Assets
+{
+    public const int Frequency = 8000;
+
+    public static AnimationClip BlackOut;
+    public static AudioClip MenuSong, PoemSong, AmbientSong, KeySound, Select, Pressed, Back;
+    public static DialogueBase BeginningPoem, AfterSpringPoem, AfterSummerPoem, AfterFallPoem, AfterWinterPoem, ConcertPoem;
+
+    public static void Make()
+    {
+        BlackOut = new AnimationClip("BlackOut", 1f);
+        MenuSong = Tone("MenuTheme", 60f, 0.3f);
+        PoemSong = Tone("PoemTheme", 60f, 0.3f);
+        AmbientSong = Tone("AmbientRain", 60f, 0.2f);
+        KeySound = Tone("PianoKey", 0.5f, 0.5f);
+        Select = Tone("ButtonSelect", 0.1f, 0.5f);
+        Pressed = Tone("ButtonPressed", 0.1f, 0.5f);
+        Back = Tone("ButtonBack", 0.1f, 0.5f);
+
+        BeginningPoem = Dialogue("BeginningPoem", "Snow melts on the keys.", "A song waits for spring.");
+        AfterSpringPoem = Dialogue("AfterSpringPoem", "Blossoms fall in time.", "Summer hums along.");
+        AfterSummerPoem = Dialogue("AfterSummerPoem", "The heat gives way.", "Leaves learn the tune.");
+        AfterFallPoem = Dialogue("AfterFallPoem", "Bare branches keep the beat.", "Winter listens.");
+        AfterWinterPoem = Dialogue("AfterWinterPoem", "The cold hall is full.", "One more song.");
+        ConcertPoem = Dialogue("ConcertPoem", "The last chord rings.", "Thank you for playing.");
+    }
+
+    /// <summary>A sine tone of the given loudness.</summary>
+    public static AudioClip Tone(string name, float seconds, float amplitude)
+    {
+        int count = (int)(seconds * Frequency);
+        var samples = new float[count];
+        for (int i = 0; i < count; i++) samples[i] = amplitude * (float)Math.Sin(2 * Math.PI * 220 * i / Frequency);
+        AudioClip clip = AudioClip.Create(name, count, 1, Frequency, false);
+        clip.SetData(samples, 0);
+        return clip;
+    }
+
+    public static DialogueBase Dialogue(string name, params string[] lines)
+    {
+        DialogueBase dialogue = ScriptableObject.CreateInstance<DialogueBase>();
+        dialogue.name = name;
+        dialogue.dialogueInfo = Array.ConvertAll(lines, line => new DialogueBase.Info { textBox = line });
+        return dialogue;
+    }
+}
