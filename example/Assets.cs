@@ -9,13 +9,15 @@ public static class Assets
 {
     public const int Frequency = 8000;
 
-    public static AnimationClip BlackOut;
+    public static AnimationClip BlackOut, SeasonCreditScrolling;
     public static AudioClip MenuSong, PoemSong, AmbientSong, KeySound, Select, Pressed, Back;
-    public static DialogueBase BeginningPoem, AfterSpringPoem, AfterSummerPoem, AfterFallPoem, AfterWinterPoem, ConcertPoem;
+    public static DialogueBase IntroCutscene, ElderTalk, BeginningPoem, AfterSpringPoem, AfterSummerPoem, AfterFallPoem, AfterWinterPoem, ConcertPoem;
 
     public static void Make()
     {
         BlackOut = new AnimationClip("BlackOut", 1f);
+        SeasonCreditScrolling = new AnimationClip("SeasonCreditScrolling", 4f);
+        SeasonCreditScrolling.AddEvent(new AnimationEvent { time = 4f, functionName = "EndCreditScroll" });
         MenuSong = Tone("MenuTheme", 60f, 0.3f);
         PoemSong = Tone("PoemTheme", 60f, 0.3f);
         AmbientSong = Tone("AmbientRain", 60f, 0.2f);
@@ -24,6 +26,8 @@ public static class Assets
         Pressed = Tone("ButtonPressed", 0.1f, 0.5f);
         Back = Tone("ButtonBack", 0.1f, 0.5f);
 
+        IntroCutscene = Dialogue("IntroCutscene", "The hall is empty tonight.", "Grandma's piano still waits.", "Let's play, season by season.");
+        ElderTalk = Dialogue("ElderTalk", "Good morning!", "The spring fair needs a pianist.");
         BeginningPoem = Dialogue("BeginningPoem", "Snow melts on the keys.", "A song waits for spring.");
         AfterSpringPoem = Dialogue("AfterSpringPoem", "Blossoms fall in time.", "Summer hums along.");
         AfterSummerPoem = Dialogue("AfterSummerPoem", "The heat gives way.", "Leaves learn the tune.");

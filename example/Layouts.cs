@@ -20,6 +20,9 @@ public static partial class Layouts
             ["AfterFallPoem"] = () => Poem(Assets.AfterFallPoem, music: true),
             ["AfterWinterPoem"] = () => Poem(Assets.AfterWinterPoem, music: true),
             ["ConcertPoem"] = () => Poem(Assets.ConcertPoem, music: true),
+            ["MainMenu"] = MainMenuScene,
+            ["Credits"] = Credits,
+            [WalkScene] = WalkAndTalk,
         };
         return all;
     }
