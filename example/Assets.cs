@@ -9,7 +9,10 @@ public static class Assets
 {
     public const int Frequency = 8000;
 
-    public static AnimationClip BlackOut, SeasonCreditScrolling;
+    public static AnimationClip BlackOut, SeasonCreditScrolling, FadeAway;
+    /// <summary>By NOTESHEET: Concert, Spring, Summer, Autumn, Winter.</summary>
+    public static NoteSheet[] Sheets;
+    public static AudioClip[] Songs;
     public static AudioClip MenuSong, PoemSong, AmbientSong, KeySound, Select, Pressed, Back;
     public static DialogueBase IntroCutscene, ElderTalk, BeginningPoem, AfterSpringPoem, AfterSummerPoem, AfterFallPoem, AfterWinterPoem, ConcertPoem;
 
@@ -18,6 +21,15 @@ public static class Assets
         BlackOut = new AnimationClip("BlackOut", 1f);
         SeasonCreditScrolling = new AnimationClip("SeasonCreditScrolling", 4f);
         SeasonCreditScrolling.AddEvent(new AnimationEvent { time = 4f, functionName = "EndCreditScroll" });
+        FadeAway = new AnimationClip("FadeAway", 0.3f);
+        Sheets = new NoteSheet[5];
+        Songs = new AudioClip[5];
+        for (int i = 0; i < 5; i++)
+        {
+            Sheets[i] = Sheet(((NOTESHEET)i).ToString());
+            Songs[i] = Tone(((NOTESHEET)i).ToString().Replace("NoteSheet", "Song"), 16f, 0.4f);
+            Host.AddResource("NoteSheets", Sheets[i]);
+        }
         MenuSong = Tone("MenuTheme", 60f, 0.3f);
         PoemSong = Tone("PoemTheme", 60f, 0.3f);
         AmbientSong = Tone("AmbientRain", 60f, 0.2f);
@@ -34,6 +46,19 @@ public static class Assets
         AfterFallPoem = Dialogue("AfterFallPoem", "Bare branches keep the beat.", "Winter listens.");
         AfterWinterPoem = Dialogue("AfterWinterPoem", "The cold hall is full.", "One more song.");
         ConcertPoem = Dialogue("ConcertPoem", "The last chord rings.", "Thank you for playing.");
+    }
+
+    /// <summary>120 bpm, notes falling for 4 beats; one note every 2 beats from beat 8 to 28, over all four
+    /// lanes, starting on the right lane (key O).</summary>
+    public static NoteSheet Sheet(string name)
+    {
+        NoteSheet sheet = ScriptableObject.CreateInstance<NoteSheet>();
+        sheet.name = name;
+        sheet.bpm = 120;
+        sheet.startBeatPosition = 4;
+        int[] lanes = { 2, 1, 0, 3 };
+        for (int beat = 8, i = 0; beat <= 28; beat += 2, i++) sheet.AddNote(beat, lanes[i % 4]);
+        return sheet;
     }
 
     /// <summary>A sine tone of the given loudness.</summary>

@@ -23,6 +23,11 @@ public static partial class Layouts
             ["MainMenu"] = MainMenuScene,
             ["Credits"] = Credits,
             [WalkScene] = WalkAndTalk,
+            ["Spring"] = () => Level(GameController.SeasonRhythm.SPRING, Assets.Sheets[1], Assets.Songs[1]),
+            ["Summer"] = () => Level(GameController.SeasonRhythm.SUMMER, Assets.Sheets[2], Assets.Songs[2]),
+            ["Fall"] = () => Level(GameController.SeasonRhythm.FALL, Assets.Sheets[3], Assets.Songs[3]),
+            ["Winter"] = () => Level(GameController.SeasonRhythm.WINTER, Assets.Sheets[4], Assets.Songs[4]),
+            ["Concert"] = () => Level(GameController.SeasonRhythm.CONCERT, Assets.Sheets[0], Assets.Songs[0]),
         };
         return all;
     }

@@ -28,7 +28,8 @@ public class CameraShake : MonoBehaviour
         while (elapsed < duration)
         {
             transform.position = originalPosition + new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), 0f) * magnitude;
-            elapsed += Time.deltaTime;
+            // Unscaled, so a shake that a pause or a lost game interrupts still ends.
+            elapsed += Time.unscaledDeltaTime;
             yield return null;
         }
         transform.position = originalPosition;

@@ -1072,7 +1072,7 @@ public class GameController : MonoBehaviour
 
     /// <summary>
     /// The first call after the tutorial starts note spawning. Later calls only restore audio, time
-    /// scale and hitting.
+    /// scale, hitting and the heart loss that the countdown blocked.
     /// </summary>
     public void ResumeTime()
     {
@@ -1083,6 +1083,7 @@ public class GameController : MonoBehaviour
         }
 
         canHitNotes = true;
+        canMinusHealth = true;
 
         _audio.UnPause();
         Time.timeScale = 1;

@@ -55,9 +55,9 @@ namespace UnityEngine
             GameObject clone = Clone(source, map);
             clone.name = source.name + "(Clone)";
             if (parent != null) clone.transform.SetParent(parent);
-            clone.transform.position = position;
             foreach (var pair in map)
-                if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
+                if (pair.Key is Transform from) ((Transform)pair.Value).position = from.position - source.transform.position + position;
+                else if (pair.Key is Component comp) CopyFields(comp, (Component)pair.Value, map);
             Host.deferAwake--;
             Host.AwakePending();
             Host.spawned.Add(clone);
@@ -150,7 +150,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type);
             c.gameObject = this;
             components.Add(c);
-            if (c is MonoBehaviour mb)
+            if (c is MonoBehaviour mb && !asset)
             {
                 if (Host.deferAwake > 0 || !activeInHierarchy) Host.pendingAwake.Add(mb);
                 else mb.DoAwake();

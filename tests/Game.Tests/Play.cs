@@ -22,6 +22,16 @@ public abstract class Play
         foreach (string command in commands) Assert.True(Game.Command(command), command);
     }
 
+    /// <summary>Runs frames until the condition holds.</summary>
+    protected static void Until(System.Func<bool> condition)
+    {
+        for (int frame = 0; !condition(); frame++)
+        {
+            Assert.True(frame < 3000, "timed out");
+            Host.Frame();
+        }
+    }
+
     protected int Count(string text) => seen.Count(line => line.Contains(text));
 
     protected static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
