@@ -13,7 +13,7 @@ public static class Assets
     /// <summary>By NOTESHEET: Concert, Spring, Summer, Autumn, Winter.</summary>
     public static NoteSheet[] Sheets;
     public static AudioClip[] Songs;
-    public static AudioClip MenuSong, PoemSong, AmbientSong, KeySound, Select, Pressed, Back;
+    public static AudioClip RecordingSong, MenuSong, PoemSong, AmbientSong, KeySound, Select, Pressed, Back;
     public static DialogueBase IntroCutscene, ElderTalk, BeginningPoem, AfterSpringPoem, AfterSummerPoem, AfterFallPoem, AfterWinterPoem, ConcertPoem;
 
     public static void Make()
@@ -30,6 +30,8 @@ public static class Assets
             Songs[i] = Tone(((NOTESHEET)i).ToString().Replace("NoteSheet", "Song"), 16f, 0.4f);
             Host.AddResource("NoteSheets", Sheets[i]);
         }
+        // Loud for the first 4 seconds, middling for the next 4, quiet for the last 4.
+        RecordingSong = Tone("RecordingSong", 12f, 0.8f, 0.4f, 0.15f);
         MenuSong = Tone("MenuTheme", 60f, 0.3f);
         PoemSong = Tone("PoemTheme", 60f, 0.3f);
         AmbientSong = Tone("AmbientRain", 60f, 0.2f);
@@ -61,12 +63,13 @@ public static class Assets
         return sheet;
     }
 
-    /// <summary>A sine tone of the given loudness.</summary>
-    public static AudioClip Tone(string name, float seconds, float amplitude)
+    /// <summary>A sine tone; each loudness holds for an equal part of the clip.</summary>
+    public static AudioClip Tone(string name, float seconds, params float[] amplitudes)
     {
         int count = (int)(seconds * Frequency);
         var samples = new float[count];
-        for (int i = 0; i < count; i++) samples[i] = amplitude * (float)Math.Sin(2 * Math.PI * 220 * i / Frequency);
+        for (int i = 0; i < count; i++)
+            samples[i] = amplitudes[i * amplitudes.Length / count] * (float)Math.Sin(2 * Math.PI * 220 * i / Frequency);
         AudioClip clip = AudioClip.Create(name, count, 1, Frequency, false);
         clip.SetData(samples, 0);
         return clip;

@@ -23,6 +23,7 @@ public static partial class Layouts
             ["MainMenu"] = MainMenuScene,
             ["Credits"] = Credits,
             [WalkScene] = WalkAndTalk,
+            [RecorderScene] = Recorder,
             ["Spring"] = () => Level(GameController.SeasonRhythm.SPRING, Assets.Sheets[1], Assets.Songs[1]),
             ["Summer"] = () => Level(GameController.SeasonRhythm.SUMMER, Assets.Sheets[2], Assets.Songs[2]),
             ["Fall"] = () => Level(GameController.SeasonRhythm.FALL, Assets.Sheets[3], Assets.Songs[3]),

@@ -82,4 +82,20 @@ public static partial class Layouts
         Anim("UI", elder);
         elder.AddComponent<Interactable>().dialogue = Assets.ElderTalk;
     }
+
+    /// <summary>The chart recorder's layout, outside the build list as a tool scene is.</summary>
+    public const string RecorderScene = "Recorder";
+
+    static void Recorder()
+    {
+        Common();
+        GameObject recorder = Obj("NoteSheetCreator");
+        Speaker(recorder, Assets.RecordingSong);
+        NoteSheetCreator creator = recorder.AddComponent<NoteSheetCreator>();
+        creator.noteSheetType = NOTESHEET.SummerNoteSheet;
+        creator.highBeatDetectionLevel = 8f;
+        creator.midBeatDetectionLevel = 4f;
+        creator.lowBeatDetectionLevel = 1f;
+        creator.audioSensitivity = 20f;
+    }
 }

@@ -183,6 +183,7 @@ public class NoteSheetCreator : MonoBehaviour
             // Rounded to a whole beat, for example 12.6 becomes 13.
             bi.time = Mathf.Round(_songPositionInBeats);
             _beats.Add(bi);
+            AddBeat(bi.time);
 
             _songTimerReset = _audio.time;
         }

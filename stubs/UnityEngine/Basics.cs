@@ -127,6 +127,8 @@ namespace UnityEngine
 
     public static class Debug
     {
+        public static void LogException(Exception exception) => Host.Say($"exception: {exception.GetType().Name}: {exception.Message}");
+
         public static void Log(object message) => Host.Say("log: " + Convert.ToString(message, CultureInfo.InvariantCulture));
     }
 

@@ -30,7 +30,7 @@ namespace UnityEngine
         internal static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         internal static string activeScene = "";
         static string pendingScene;
-        static readonly List<Action> changed = new List<Action>();
+        static readonly List<Action> changed = new List<Action>(), sends = new List<Action>();
         static readonly List<string> lines = new List<string>();
         static float fixedTime;
 
@@ -40,7 +40,7 @@ namespace UnityEngine
             foreach (GameObject g in objects) g.destroyed = true;
             objects.Clear(); pendingAwake.Clear(); destroyQueue.Clear(); timedDestroys.Clear();
             coroutines.Clear(); invokes.Clear(); resources.Clear(); moved.Clear(); spawned.Clear();
-            held.Clear(); down.Clear(); up.Clear(); changed.Clear(); lines.Clear();
+            held.Clear(); down.Clear(); up.Clear(); changed.Clear(); sends.Clear(); lines.Clear();
             deferAwake = 0; pendingScene = null; activeScene = ""; quit = false; fixedTime = 0;
             Time.Reset();
             Physics2D.touching.Clear();
@@ -146,6 +146,8 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour mb in Live())
                 if (!mb.started && mb.isActiveAndEnabled) { mb.started = true; mb.Call("Start"); }
+            foreach (Action send in sends.ToArray()) send();
+            sends.Clear();
             foreach (MonoBehaviour mb in Live()) if (mb.started) mb.Call("Update");
             foreach (var inv in invokes.Where(i => i.when <= Time.time).OrderBy(i => i.when).ToArray())
                 if (invokes.Remove(inv) && inv.owner != null) inv.owner.Call(inv.method);
@@ -204,19 +206,16 @@ namespace UnityEngine
             g.transform.parent?.children.Remove(g.transform);
         }
 
-        /// <summary>Calls a public method on the named object's scripts, as a UI button or event does; false if none has it.</summary>
+        /// <summary>Calls a public method on the named object's scripts in the next frame's update, as a UI
+        /// button or event does; false if none has it.</summary>
         public static bool Send(string objectName, string method, string arg)
         {
             GameObject g = GameObject.Find(objectName) ?? objects.FirstOrDefault(o => o.name == objectName);
-            bool called = false;
-            foreach (MonoBehaviour mb in g?.components.OfType<MonoBehaviour>().ToArray() ?? new MonoBehaviour[0])
-                if (MonoBehaviour.Method(mb.GetType(), method)?.IsPublic == true)
-                {
-                    mb.Call(method, arg);
-                    called = true;
-                }
-            FlushChanges(false);
-            return called;
+            MonoBehaviour[] targets = g?.components.OfType<MonoBehaviour>().Where(mb => MonoBehaviour.Method(mb.GetType(), method)?.IsPublic == true).ToArray();
+            if (targets == null || targets.Length == 0) return false;
+            foreach (MonoBehaviour mb in targets) sends.Add(() => mb.Call(method, arg));
+            Frame();
+            return true;
         }
 
         internal static void Changed(Action flush)

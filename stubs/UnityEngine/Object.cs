@@ -262,7 +262,10 @@ namespace UnityEngine
             while (stack.Count > 0)
             {
                 IEnumerator top = stack.Peek();
-                if (!top.MoveNext()) { stack.Pop(); continue; }
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); break; }
+                if (!more) { stack.Pop(); continue; }
                 waiting = top.Current;
                 frame = Time.frameCount;
                 if (waiting is WaitForSeconds w) until = Time.time + w.seconds;
@@ -311,8 +314,9 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                throw;
+                // As Unity's console does, an exception in a script is logged and the frame goes on.
+                Debug.LogException(e.InnerException);
+                return null;
             }
         }
 
@@ -326,7 +330,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Run(routine, null);
 
         public Coroutine StartCoroutine(string methodName, object value = null) =>
-            Run((IEnumerator)Call(methodName, value), methodName);
+            Call(methodName, value) is IEnumerator routine ? Run(routine, methodName) : null;
 
         Coroutine Run(IEnumerator routine, string name)
         {
