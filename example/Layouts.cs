@@ -110,6 +110,8 @@ public static partial class Layouts
         splash.anim = GameObject.Find("LevelFader").GetComponent<Animator>();
         splash.delayTime = 3f;
         MainMenuMusicObject();
+        PlayVideo video = Add<PlayVideo>("IntroVideo");
+        video.movie = video.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
     }
 
     static void Poem(DialogueBase poem, bool music)

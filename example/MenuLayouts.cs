@@ -81,6 +81,32 @@ public static partial class Layouts
         Box(elder, 2f, 2f);
         Anim("UI", elder);
         elder.AddComponent<Interactable>().dialogue = Assets.ElderTalk;
+
+        // The home scenery: a looping background, falling lines and the home piano key (on K, as Space talks).
+        ScrollingBackground background = Add<ScrollingBackground>("Background");
+        (background.speed, background.xLimit, background.xResPosition) = (-2f, -10f, 10f);
+        SpawnFallingElements falling = Add<SpawnFallingElements>("FallingElements");
+        falling.spawnPoint = Obj("FallingSpawnPoint", 0f, 6f).transform;
+        falling.line = Prefab("FallingLine");
+        falling.timeBeforeSpawn = 5f;
+
+        Obj("GameObjectParent");
+        GameObject homeKey = Obj("HomePianoKey", 6f, -3f);
+        homeKey.AddComponent<Animator>();
+        MoveTilesUp tiles = homeKey.AddComponent<MoveTilesUp>();
+        tiles.pianoTileKey = KeyCode.K;
+        tiles.tileSpawnPoint = Obj("TileSpawnPoint", 6f, -2f).transform;
+        tiles.particleSpawnPoint = Obj("KeyParticlePoint", 6f, -3f).transform;
+        tiles.tilePrefab = Prefab("Tile");
+        tiles.flowingParticle = Prefab("FlowingParticle");
+        tiles.flowParticle = Prefab("FlowParticle");
+        tiles.flowParticle02 = Prefab("FlowParticle02");
+        tiles.trailParticle = Prefab("TrailParticle");
+        tiles.burstParticle = Prefab("BurstParticle");
+        tiles.holdParticle = Prefab("HoldParticle");
+        tiles.holdParticle02 = Prefab("HoldParticle02");
+        tiles.keyAudio = Speaker(homeKey, Assets.KeySound);
+        tiles.keyPartAnimator = Anim("KeyParticles");
     }
 
     /// <summary>The chart recorder's layout, outside the build list as a tool scene is.</summary>
