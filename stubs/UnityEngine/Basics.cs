@@ -12,7 +12,7 @@ namespace UnityEngine
         static float scale = 1f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; } = 1f / 60f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }

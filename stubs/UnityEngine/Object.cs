@@ -39,14 +39,6 @@ namespace UnityEngine
             go?.transform.root.gameObject.Walk(g => g.keep = true);
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            GameObject source = original is Component c ? c.gameObject : original as GameObject;
-            return Instantiate(original, source.transform.position, Quaternion.identity, parent);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object
         {
             GameObject source = original is Component c ? c.gameObject : original as GameObject;
@@ -66,7 +58,7 @@ namespace UnityEngine
 
         static GameObject Clone(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name) { tag = source.tag, activeSelf = source.activeSelf };
+            var go = new GameObject(source.name) { tag = source.tag, active = source.active, shownActive = source.active };
             map[source] = go;
             map[source.transform] = go.transform;
             foreach (Component comp in source.components)
@@ -97,10 +89,8 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool keep, asset;
         internal readonly int bornFrame = Time.frameCount;
-        bool active = true, shownActive = true;
+        internal bool active = true, shownActive = true;
         public string tag = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -111,12 +101,6 @@ namespace UnityEngine
 
         public GameObject gameObject => this;
         public Transform transform => (Transform)components[0];
-
-        public bool activeSelf
-        {
-            get => active;
-            set => SetActive(value);
-        }
 
         public bool activeInHierarchy => active && !IsGone && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -208,10 +192,8 @@ namespace UnityEngine
                 if (Host.deferAwake == 0) Host.moved.Add(this);
             }
         }
-        public Vector3 localPosition { get => position; set => position = value; }
 
         public Transform root => parent == null ? this : parent.root;
-        public int childCount => children.Count;
 
         public void SetParent(Transform newParent)
         {
@@ -346,11 +328,6 @@ namespace UnityEngine
             foreach (Coroutine co in Host.coroutines.Where(c => c.owner == this && c.name == methodName)) co.done = true;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.done = true;
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in Host.coroutines.Where(c => c.owner == this)) co.done = true;
@@ -359,8 +336,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Time.time + time));
 
         public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-
-        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == this);
 
         public static void print(object message) => Debug.Log(message);
     }

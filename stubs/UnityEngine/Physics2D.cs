@@ -9,12 +9,11 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         internal virtual Vector2 Size => new Vector2(0f, 0f);
 
         internal bool Overlaps(Collider2D other)
         {
-            Vector3 a = transform.position + (Vector3)offset, b = other.transform.position + (Vector3)other.offset;
+            Vector3 a = transform.position, b = other.transform.position;
             return System.Math.Abs(a.x - b.x) * 2f < Size.x + other.Size.x && System.Math.Abs(a.y - b.y) * 2f < Size.y + other.Size.y;
         }
     }

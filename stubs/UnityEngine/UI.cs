@@ -8,7 +8,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Behaviour
     {
-        public Sprite sprite;
         bool flip, shownFlip;
 
         public bool flipX
