@@ -74,7 +74,8 @@ namespace UnityEngine
             foreach (GameObject g in objects.Where(g => !g.keep).ToArray()) Kill(g, false);
             activeScene = scene;
             int kept = objects.Count;
-            Say($"scene {scene} loaded" + (SceneManagement.SceneManager.GetActiveScene().buildIndex < 0 ? "" : $" (build index {SceneManagement.SceneManager.GetActiveScene().buildIndex})"));
+            int index = Array.IndexOf(buildList, scene);
+            Say($"scene {scene} loaded" + (index < 0 ? "" : $" (build index {index})"));
             if (layouts.TryGetValue(scene, out Action build))
             {
                 deferAwake++;
