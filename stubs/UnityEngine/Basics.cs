@@ -81,7 +81,6 @@ namespace UnityEngine
 
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => $"({Vector3.F(x)}, {Vector3.F(y)})";
     }
 
     public struct Vector3 : IEquatable<Vector3>

@@ -57,16 +57,14 @@ namespace UnityEngine
         /// <summary>Takes an object out of the scene: it becomes an asset (a prefab) that Instantiate clones.</summary>
         public static GameObject Asset(GameObject go)
         {
-            MakeAsset(go);
+            go.Walk(g =>
+            {
+                g.asset = true;
+                objects.Remove(g);
+                pendingAwake.RemoveAll(mb => mb.gameObject == g);
+            });
             return go;
         }
-
-        internal static void MakeAsset(GameObject go) => go.Walk(g =>
-        {
-            g.asset = true;
-            objects.Remove(g);
-            pendingAwake.RemoveAll(mb => mb.gameObject == g);
-        });
 
         /// <summary>Loads a scene now, by name, whether or not the build list holds it.</summary>
         public static void Open(string scene)

@@ -200,7 +200,6 @@ namespace UnityEngine
             parent?.children.Remove(this);
             parent = newParent;
             newParent?.children.Add(this);
-            if (newParent != null && newParent.gameObject.asset) Host.MakeAsset(gameObject);
         }
 
         public Transform Find(string path)
@@ -233,7 +232,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal string name;
-        internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal object waiting;
         internal float until;
         internal int frame;
@@ -241,26 +240,15 @@ namespace UnityEngine
 
         internal void Step()
         {
-            while (stack.Count > 0)
-            {
-                IEnumerator top = stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); break; }
-                if (!more) { stack.Pop(); continue; }
-                waiting = top.Current;
-                frame = Time.frameCount;
-                if (waiting is WaitForSeconds w) until = Time.time + w.seconds;
-                if (waiting is IEnumerator nested) { stack.Push(nested); continue; }
-                return;
-            }
-            done = true;
+            try { done = !routine.MoveNext(); }
+            catch (Exception e) { Debug.LogException(e); done = true; }
+            if (done) return;
+            waiting = routine.Current;
+            frame = Time.frameCount;
+            if (waiting is WaitForSeconds w) until = Time.time + w.seconds;
         }
 
-        internal bool Ready =>
-            waiting is WaitForSeconds ? Time.time >= until
-            : waiting is Coroutine c ? c.done
-            : Time.frameCount > frame;
+        internal bool Ready => waiting is WaitForSeconds ? Time.time >= until : Time.frameCount > frame;
     }
 
     public class YieldInstruction { }
@@ -316,8 +304,7 @@ namespace UnityEngine
 
         Coroutine Run(IEnumerator routine, string name)
         {
-            var co = new Coroutine { owner = this, name = name };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = this, name = name, routine = routine };
             Host.coroutines.Add(co);
             co.Step();
             return co;
