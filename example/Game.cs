@@ -19,7 +19,6 @@ public static class Game
     {
         Host.Reset();
         MainMenu.mainMenuButtonNumber = 0;
-        Notespawner.beatsSpawnedInAdvance = 1;
         Host.buildList = BuildList;
         Host.layouts = Layouts.All();
         Assets.Make();

@@ -37,6 +37,7 @@ public class CutsceneDialogue : MonoBehaviour
     IEnumerator NextScene()
     {
         fadeAnim.SetTrigger("BlackOut");
+        yield return null;
         AnimationClip clip = fadeAnim.GetCurrentAnimatorClipInfo(0)[0].clip;
         yield return new WaitForSeconds(clip.length);
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);

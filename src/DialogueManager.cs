@@ -29,8 +29,9 @@ public class DialogueManager : MonoBehaviour
 
     void Update()
     {
-        // The press that started the dialogue is not read again as an advance.
-        if (inDialogue && Time.frameCount != startFrame)
+        // The press that started the dialogue is not read again as an advance, nor a press made in
+        // the pause menu (time stopped).
+        if (inDialogue && Time.frameCount != startFrame && Time.timeScale > 0)
         {
             if (Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Return))
             {

@@ -1118,9 +1118,9 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Horizontal input is read every frame, not as a key press, so holding a direction replays the
-    /// select sound every frame. Right chooses option 0, which leaves to scene 2; left chooses
-    /// option 1, which retries the level.
+    /// Horizontal input is read every frame, not as a key press; the select sound plays only when the
+    /// option changes. Right chooses option 0, which leaves to scene 2; left chooses option 1, which
+    /// retries the level.
     /// </summary>
     void LoseScreenOptions()
     {
@@ -1128,14 +1128,14 @@ public class GameController : MonoBehaviour
         {
             float input = Input.GetAxisRaw("Horizontal");
 
-            if (input > 0)
+            if (input > 0 && buttonOption != 0)
             {
                 buttonOption = 0;
                 ChangeOptionsColor(buttonOption);
 
                 ButtonSelectSFX();
             }
-            else if (input < 0)
+            else if (input < 0 && buttonOption != 1)
             {
                 buttonOption = 1;
                 ChangeOptionsColor(buttonOption);
@@ -1334,13 +1334,13 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Loads the scene only after one full length of the fader's current clip. The clip is read on
-    /// the same frame as the BlackOut trigger, so the wait uses the clip playing before the
-    /// transition starts. The fader's layer 0 must always have a clip, or the [0] index throws.
+    /// Loads the scene only after one full length of the fade clip, read a frame after the BlackOut
+    /// trigger, once the animator has taken it.
     /// </summary>
     IEnumerator FadeScreen(int _sceneNumber)
     {
         fadeScreenAnim.SetTrigger("BlackOut");
+        yield return null;
 
         yield return new WaitForSeconds(fadeScreenAnim.GetCurrentAnimatorClipInfo(0)[0].clip.length);
 

@@ -129,8 +129,8 @@ public class MainMenu : MonoBehaviour
     private IEnumerator ChangeScene(string _sceneName)
     {
         levelFader.SetTrigger("BlackOut");
-        // Waits for the clip playing on layer 0 in this frame. Indexing throws if that layer has
-        // no clip.
+        // Waits a frame for the animator to take the trigger, then for the fade clip on layer 0.
+        yield return null;
         yield return new WaitForSeconds(levelFader.GetCurrentAnimatorClipInfo(0)[0].clip.length);
         SceneManager.LoadScene(_sceneName);
     }

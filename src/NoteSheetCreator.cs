@@ -115,6 +115,7 @@ public class NoteSheetCreator : MonoBehaviour
         // The old chart is wiped before recording starts, so stopping early leaves a partial
         // chart.
         _noteSheet.ClearData(); // clearing the saved data from the asset.
+        _beats.Clear();
 
         _audio.Play();
 

@@ -55,6 +55,10 @@ public class Notespawner : MonoBehaviour
         {
             beatsSpawnedInAdvance = noteSheet.startBeatPosition;
         }
+        else
+        {
+            beatsSpawnedInAdvance = 1;
+        }
         firstBeatOffset *= beatsSpawnedInAdvance;
     }
 

@@ -129,8 +129,8 @@ public class PauseGame : MonoBehaviour
         // scaled timer.
         timePassed += Time.unscaledDeltaTime;
         // The 0.5 second wait after opening or confirming stops the same key press from also
-        // picking an option.
-        if (gameIsPaused && timePassed > 0.5f)
+        // picking an option; the panel is hidden while the credits show.
+        if (gameIsPaused && timePassed > 0.5f && !creditScreen)
         {
             if (!isAnotherMenu)
             {
@@ -282,8 +282,8 @@ public class PauseGame : MonoBehaviour
     IEnumerator FadeScreen(int _sceneNumber)
     {
         fadeScreenAnim.SetTrigger("BlackOut");
-        // The wait uses whichever clip is on layer 0 when the trigger is set, so the fade state
-        // has to be active by then.
+        // The animator takes the trigger at its next update, so the fade clip is read a frame later.
+        yield return null;
         AnimationClip clip = fadeScreenAnim.GetCurrentAnimatorClipInfo(0)[0].clip;
         yield return new WaitForSeconds(clip.length);
         SceneManager.LoadScene(_sceneNumber);

@@ -155,7 +155,7 @@ public class PlayerBehaviour : MonoBehaviour
         // if the player exits out of the trigger, stop displaying the interact icon
         if (collider.CompareTag("Interactable"))
         {
-            if (interactObj != null)
+            if (interactObj != null && collider.GetComponent<Interactable>() == interactObj)
             {
                 interactObj.DisplayInteractUI(false);
                 interactObj = null;

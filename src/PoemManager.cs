@@ -65,9 +65,9 @@ public class PoemManager : MonoBehaviour
             if (dialogueInfo.Count == 0)
             {
 
-                // Each press with an empty queue starts another fade coroutine, so repeated
-                // presses stack scene loads.
+                // The fade goes on while this stays disabled, so further presses start no more fades.
                 StartCoroutine("NextScene");
+                enabled = false;
             }
             else
             {
@@ -99,6 +99,7 @@ public class PoemManager : MonoBehaviour
     IEnumerator NextScene()
     {
         fadeAnim.SetTrigger("BlackOut");
+        yield return null;
         AnimationClip clip = fadeAnim.GetCurrentAnimatorClipInfo(0)[0].clip;
         yield return new WaitForSeconds(clip.length);
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);

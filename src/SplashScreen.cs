@@ -48,6 +48,8 @@ public class SplashScreen : MonoBehaviour
             yield return null;
         }
         anim.SetTrigger("BlackOut");
+        // The animator takes the trigger at its next update, so the fade clip is read a frame later.
+        yield return null;
         AnimationClip clip = anim.GetCurrentAnimatorClipInfo(0)[0].clip;
         yield return new WaitForSeconds(clip.length);
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not Unity itself): an Animator that plays the clips its layout gives it,
-// with parameters and clip events. No controller graph: a trigger or Play naming a clip starts that clip.
+// with parameters and clip events. No controller graph: a trigger or Play naming a clip starts that clip (a
+// trigger at the animator's next update, as Unity's does).
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -42,15 +43,15 @@ namespace UnityEngine
         public AnimatorUpdateMode updateMode;
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         readonly Dictionary<string, object> shown = new Dictionary<string, object>();
-        AnimationClip current;
+        AnimationClip current, next;
         float clipTime;
 
         public void SetTrigger(string name)
         {
             AnimationClip clip = clips.FirstOrDefault(c => c.name == name);
-            if (clip != null && clip == current && clipTime < clip.length) return;
+            if (clip != null && (clip == next || clip == current && clipTime < clip.length)) return;
             Host.Say($"{gameObject.name} animator trigger {name}");
-            if (clip != null) Enter(clip);
+            if (clip != null) next = clip;
         }
 
         public void Play(string stateName)
@@ -86,6 +87,7 @@ namespace UnityEngine
         void Enter(AnimationClip clip)
         {
             current = clip;
+            next = null;
             clipTime = 0f;
         }
 
@@ -94,6 +96,7 @@ namespace UnityEngine
 
         internal void Advance()
         {
+            if (next != null && enabled) Enter(next);
             if (current == null || !enabled || clipTime >= current.length) return;
             AnimationClip clip = current;
             float before = clipTime;

@@ -132,6 +132,18 @@ public class LevelTests : Play
     }
 
     [Fact]
+    public void ASheetWithNoStartBeatSpawnsOneBeatAheadAfterALevelThatSetOne()
+    {
+        Start("Summer");
+        Type("wait 0.1");
+        Assert.Equal(4, Notespawner.beatsSpawnedInAdvance);
+        Assets.Sheets[(int)NOTESHEET.WinterNoteSheet].startBeatPosition = 0;
+        Type("F4", "wait 0.1");
+        Assert.Equal("Winter", Scene);
+        Assert.Equal(1, Notespawner.beatsSpawnedInAdvance);
+    }
+
+    [Fact]
     public void PauseStopsTheSongAndResumingReplaysTheCountdown()
     {
         Start("Summer");

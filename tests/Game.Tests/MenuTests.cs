@@ -83,10 +83,16 @@ public class MenuTests : Play
         Start("MainMenu");
         Type("wait 0.6", "Space", "send GameManager PauseApplication true");
         Assert.Equal(0f, Time.timeScale);
+        string line = Find<Text>("DialogueText").text;
         Type("wait 0.6", "S", "S", "Space");
         Assert.NotNull(GameObject.Find("CreditsOverlay"));
         Assert.Null(GameObject.Find("PausePanel"));
-        Type("wait 4.1");
+        // The hidden panel takes no keys while the credits scroll, nor does the cutscene behind it.
+        Type("wait 0.6", "W", "W", "Space");
+        Assert.NotNull(GameObject.Find("CreditsOverlay"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(line, Find<Text>("DialogueText").text);
+        Type("wait 3.5");
         Assert.Null(GameObject.Find("CreditsOverlay"));
         Assert.NotNull(GameObject.Find("PausePanel"));
         Type("wait 0.6", "Space", "Escape");
