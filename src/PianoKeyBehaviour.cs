@@ -31,7 +31,7 @@ public class PianoKeyBehaviour : MonoBehaviour
     private bool canPressKey;
 
     private float timeBeforeKeyEnable;
-    private GameController igBehaviour;
+    private GameController gameController;
 
     public Animator highLight;
     Animator keyAnimator;
@@ -44,7 +44,7 @@ public class PianoKeyBehaviour : MonoBehaviour
     void Start()
     {
         parent = GameObject.Find("Particles").gameObject;
-        igBehaviour = GameObject.Find("GameManager").GetComponent<GameController>();
+        gameController = GameObject.Find("GameManager").GetComponent<GameController>();
         canPressKey = true;
         keyAudio = GetComponent<AudioSource>();
         keyAnimator = GetComponent<Animator>();
@@ -56,11 +56,10 @@ public class PianoKeyBehaviour : MonoBehaviour
         if (timeBeforeKeyEnable >= waitTime)
         {
             timeBeforeKeyEnable = waitTime;
-            Input.GetKey(keyToPress);
 
-            if (Input.GetKeyDown(keyToPress) && !igBehaviour.IsGamePaused())
+            if (Input.GetKeyDown(keyToPress) && !gameController.IsGamePaused())
             {
-                if (igBehaviour.isTutorial)
+                if (gameController.isTutorial)
                 {
                     KeyDown();
                     keyAudio.Play();
@@ -69,11 +68,11 @@ public class PianoKeyBehaviour : MonoBehaviour
                 {
                     // Once the song has started the key only animates; its sound plays only before
                     // the start or in the tutorial.
-                    if (igBehaviour.hasStart)
+                    if (gameController.hasStart)
                     {
                         KeyDown();
                     }
-                    else if (!igBehaviour.hasStart)
+                    else if (!gameController.hasStart)
                     {
                         KeyDown();
                         keyAudio.Play();
