@@ -69,7 +69,7 @@ public class Notespawner : MonoBehaviour
     {
         _beatCounter = 0;
         _beginSpawning = true;
-        dspSongTime = (float)audioSource.time;
+        dspSongTime = audioSource.time;
         audioSource.Play();
 
         // Two extra seconds let the last notes finish falling before the music stops.
@@ -111,7 +111,7 @@ public class Notespawner : MonoBehaviour
     private void SongTimer()
     {
         // calculates the position and position in beats of the song, Minus the first beat offset
-        songPosition = ((float)(audioSource.time) 
+        songPosition = (audioSource.time 
                          - firstBeatOffset)
                          - noteSheet.noteDelayTime; // any delay method you may want to add.
 
